@@ -755,8 +755,8 @@ public class main : MonoBehaviour {
 		}
 		if (count == 5) {
 			if (checkflash ()) {
-				// Any five-card straight flush whose lowest card has rank 1 is scored 50.
-				if (editedstraight) {
+				// Only the ace-high straight flush (1,10,11,12,13, found by foundhigh) is scored 50.
+				if (foundhigh) {
 					resu = 50; //royal flush
 					return true;
 				} else {
