@@ -34,7 +34,8 @@ public class GameTests {
 
 	// Puts the given cards, such as "AS" or "10H", on top of the deck in order.
 	static void Deck (main g, string cards) {
-		var top = cards.Split (' ').Select (c => Array.IndexOf (new [] { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" }, c [..^1]) + 13 * "SCHD".IndexOf (c [^1])).ToList ();
+		var names = g.spades.Concat (g.clubs).Concat (g.hearts).Concat (g.diamonds).Select (s => s.name).ToList ();
+		var top = cards.Split (' ').Select (c => names.IndexOf (c)).ToList ();
 		typeof (main).GetField ("totalcards", BindingFlags.Instance | BindingFlags.NonPublic).SetValue (g, top.Concat (Enumerable.Range (0, 52).Except (top)).ToArray ());
 	}
 
