@@ -67,7 +67,7 @@ public class main : MonoBehaviour {
 
 	public int[] cardnumber = new int[5];
 
-	bool msconoff = true;
+	bool msconoff = false;
 		
 	void Start(){
 		musiconoff(false);
@@ -145,8 +145,8 @@ public class main : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// totalcards becomes 0 to 51. It is then reordered by Array.Sort with a comparison that
-	/// returns -1, 0 or 1 at random.
+	/// totalcards becomes 0 to 51. It is then shuffled by Array.Sort on a random key that
+	/// RandomSort gives each card.
 	/// </summary>
 	void FillArray ()
 	{
@@ -154,12 +154,12 @@ public class main : MonoBehaviour {
 		{
 			totalcards[x]=x;
 		}
-		Array.Sort(totalcards, RandomSort);
+		Array.Sort(Array.ConvertAll(totalcards, RandomSort), totalcards);
 		
 	}
-	int RandomSort( int a , int b )
+	int RandomSort( int card )
 	{
-		return UnityEngine.Random.Range(-1, 2);
+		return UnityEngine.Random.Range(0, int.MaxValue);
 	}
 
 	// Update is called once per frame
@@ -287,7 +287,7 @@ public class main : MonoBehaviour {
 			activebet=false;
 			// Shuffling happens only after result has read finalcards, so the settled hand is not
 			// disturbed.
-			Array.Sort(totalcards, RandomSort);
+			Array.Sort(Array.ConvertAll(totalcards, RandomSort), totalcards);
 		}
 	}
 	/// <summary>
@@ -1001,12 +1001,15 @@ public class main : MonoBehaviour {
 
 	/// <summary>
 	/// Stores the pending win so yesno can pay it out or risk it. The shown amounts are payout
-	/// times coins, and the doubled amount uses twice the payout.
+	/// times coins, and the doubled amount uses twice the payout. A royal flush at 5 coins is
+	/// stored as 800 a coin, the 4000 that cashfunc pays it.
 	/// </summary>
 	private void doublecredits(int btn, float csp, int wwonn){
 		sentbetno = btn;
 		sentcashplayed = csp;
 		sentwon = wwonn;
+		if (wwonn == 250 && btn == 5)
+			sentwon = 800;
 		dbornothingyesno.gameObject.SetActive (true);
 		dbwinstx.text = "You won " + sentwon * sentbetno;
 		dbwinstxdouble.text = "Double to " + (sentwon*2) * sentbetno;
@@ -1023,8 +1026,10 @@ public class main : MonoBehaviour {
 			dbornothing.gameObject.SetActive (true);
 			dealt = false;
 			xisdoubling = 1;
+			// Shuffled before the first card is dealt, so it can't turn up again among the four
+			// that are revealed.
+			Array.Sort(Array.ConvertAll(totalcards, RandomSort), totalcards);
 			deal ();
-			Array.Sort(totalcards, RandomSort);
 			disableenablebuttons (false);
 			setstats (4, 0);
 			if (msconoff) {

@@ -32,10 +32,14 @@ public class GameTests {
 		return typeof (main).GetField (name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue (g);
 	}
 
-	// Puts the given cards, such as "AS" or "10H", on top of the deck in order.
+	// A card's number, such as 0 for "AS" or 35 for "10H".
+	static int Number (main g, string card) {
+		return g.spades.Concat (g.clubs).Concat (g.hearts).Concat (g.diamonds).Select (s => s.name).ToList ().IndexOf (card);
+	}
+
+	// Puts the given cards on top of the deck in order.
 	static void Deck (main g, string cards) {
-		var names = g.spades.Concat (g.clubs).Concat (g.hearts).Concat (g.diamonds).Select (s => s.name).ToList ();
-		var top = cards.Split (' ').Select (c => names.IndexOf (c)).ToList ();
+		var top = cards.Split (' ').Select (c => Number (g, c)).ToList ();
 		typeof (main).GetField ("totalcards", BindingFlags.Instance | BindingFlags.NonPublic).SetValue (g, top.Concat (Enumerable.Range (0, 52).Except (top)).ToArray ());
 	}
 
@@ -65,6 +69,8 @@ public class GameTests {
 		Assert.NotEqual (Enumerable.Range (0, 52), (int[])Field (g, "totalcards"));
 		Assert.Contains ("ad: banner", output.ToString ());
 		Assert.True (((GoogleMobileAds.Api.InterstitialAd)Field (g, "interstitial")).IsLoaded ());
+		// A fair shuffle puts the ace of spades first in about 1 game of 52 (10 of 520).
+		Assert.InRange (Enumerable.Range (0, 520).Count (i => ((int[])Field (Build (), "totalcards")) [0] == 0), 0, 25);
 
 		g = Build ("playerbal=250 cashplayed=30 playerbetno=2 dbonoff=1 playermusicstate=1 playerhandsplayed=3");
 		Assert.Equal (("250", "$30", "3", 2), (g.balance.text, g.cash.text, g.coinsPlayed.text, Lit (g)));
@@ -160,16 +166,19 @@ public class GameTests {
 		Assert.False (Scene.Press (g, "betone"));
 	}
 
-	[Fact]
-	public void DoubleOrNothingOffersTheWinAndNoPaysIt () {
-		var g = Build ();
+	// The royal flush at 5 coins is offered as its 4000.
+	[Theory]
+	[InlineData ("JS JH 2D 3C 5H", 1, 1)]
+	[InlineData ("10H JH QH KH AH", 5, 4000)]
+	public void DoubleOrNothingOffersTheWinAndNoPaysIt (string hand, int coins, int won) {
+		var g = Build ("playerbetno=" + (coins - 1));
 		Assert.Equal ("DOUBLE OFF", g.doubleontext.text);
-		Draw (g, "JS JH 2D 3C 5H");
+		Draw (g, hand);
 		Assert.True (g.dbornothingyesno.gameObject.activeSelf);
-		Assert.Equal (("You won 1", "Double to 2", "999"), (g.dbwinstx.text, g.dbwinstxdouble.text, g.balance.text));
+		Assert.Equal (("You won " + won, "Double to " + 2 * won, (1000 - coins).ToString ()), (g.dbwinstx.text, g.dbwinstxdouble.text, g.balance.text));
 		Assert.False (Scene.Press (g, "deal"));
 		Press (g, "no");
-		Assert.Equal (("1000", "1"), (g.balance.text, g.creditswon.text));
+		Assert.Equal (((1000 - coins + won).ToString (), won.ToString ()), (g.balance.text, g.creditswon.text));
 		Assert.False (g.dbornothingyesno.gameObject.activeSelf);
 	}
 
@@ -182,9 +191,9 @@ public class GameTests {
 	public void DoubleRoundComparesThePickWithTheFirstCard (string first, string pick, bool won) {
 		var g = Build ();
 		Draw (g, "JS JH 2D 3C 5H");
-		Deck (g, first);
 		Press (g, "yes");
-		Assert.Equal (first + " ## ## ## ##", Cards (g));
+		Assert.Matches ("^[0-9AJQK]+[SCHD] ## ## ## ##$", Cards (g));
+		g.finalcards [0] = Number (g, first);
 		Assert.False (Scene.Press (g, "deal"));
 		Press (g, "card 1");
 		Assert.False (Scene.Press (g, "deal"));
@@ -200,6 +209,18 @@ public class GameTests {
 		}
 		Assert.Equal (won ? "1001" : "999", g.balance.text);
 		Assert.All (g.betonedealbetmax, b => Assert.True (b.interactable));
+	}
+
+	[Fact]
+	public void DoubleRoundNeverRevealsTheFirstCardAgain () {
+		var g = Build ();
+		for (int round = 0; round < 100; round++) {
+			Draw (g, "JS JH 2D 3C 5H");
+			Press (g, "yes", "card 2", "deal");
+			Assert.DoesNotContain (g.decks [0].sprite.name, Cards (g).Split (' ').Skip (1));
+			if (g.dbornothingyesno.gameObject.activeSelf)
+				Press (g, "no");
+		}
 	}
 
 	[Fact]
