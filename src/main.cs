@@ -55,15 +55,15 @@ public class main : MonoBehaviour {
 	private bool dealt;
 	float cashplayed = 1;
 	int xisdoubling;
-	int resu;
+	int handscore;
 	int cases;
 	int sentbetno;
 	float sentcashplayed;
 	int sentwon;
 	public int[] winvalue = new int[9];
 	bool dbleonactive;
-	string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
-	string adUnitIdI = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+	string bannerAdUnitId = "YOUR_BANNER_AD_UNIT_ID";
+	string interstitialAdUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
 	public int[] cardnumber = new int[5];
 
@@ -101,8 +101,8 @@ public class main : MonoBehaviour {
 		FillArray();
 		checkbal ();
 		doubleonoff (false);
-		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
-		this.interstitial = new InterstitialAd(adUnitIdI);
+		bannerView = new BannerView(bannerAdUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+		this.interstitial = new InterstitialAd(interstitialAdUnitId);
 		request = new AdRequest.Builder().Build();
 		bannerView.LoadAd (request);
 		interstitial.LoadAd (request);
@@ -495,7 +495,7 @@ public class main : MonoBehaviour {
 		sortcards ();
 		Debug.Log (betno);
 		if (checkstraight ()) {
-				if (resu == 30) {
+				if (handscore == 30) {
 					//straight
 					won [3].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -510,7 +510,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 4);
 					}
 					setstats (9, 0);
-				} else if (resu == 40) {
+				} else if (handscore == 40) {
 					//straight flush
 					won [7].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -525,7 +525,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 50);
 					}
 					setstats (13, 0);
-				} else if (resu == 50) {
+				} else if (handscore == 50) {
 					//royal flush
 					won [8].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -541,7 +541,7 @@ public class main : MonoBehaviour {
 					}
 					setstats (14, 0);
 				}
-			} else if (checkflash ()) {
+			} else if (checkflush ()) {
 				//flush
 				won [4].gameObject.SetActive (true);
 				if (doubleOnandOff == 0) {
@@ -558,7 +558,7 @@ public class main : MonoBehaviour {
 				setstats (10, 0);
 
 			} else if (checkjacksorbetter ()) {
-				if (resu == 1) {
+				if (handscore == 1) {
 					//jacksorbetter
 					won [0].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -573,7 +573,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 1);
 					}
 					setstats (6, 0);
-				} else if (resu == 2 || resu == 4 || resu == 6) {
+				} else if (handscore == 2 || handscore == 4 || handscore == 6) {
 					//twopair
 					won [1].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -588,7 +588,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 2);
 					}
 					setstats (7, 0);
-				} else if (resu == 10) {
+				} else if (handscore == 10) {
 					//threeofakind
 					won [2].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -603,7 +603,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 3);
 					}
 					setstats (8, 0);
-				} else if (resu == 11 || resu == 13) {
+				} else if (handscore == 11 || handscore == 13) {
 					//fullhouse
 					won [5].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -618,7 +618,7 @@ public class main : MonoBehaviour {
 						cashfunc (betno + 1, cashplayed, 9);
 					}
 					setstats (11, 0);
-				} else if (resu == 20) {
+				} else if (handscore == 20) {
 					//fourofakind
 					won [6].gameObject.SetActive (true);
 					if (doubleOnandOff == 0) {
@@ -634,7 +634,7 @@ public class main : MonoBehaviour {
 					}
 					setstats (12, 0);
 				}
-				Debug.Log ("-- " + resu);
+				Debug.Log ("-- " + handscore);
 
 			} else {
 				if (msconoff) {
@@ -647,15 +647,15 @@ public class main : MonoBehaviour {
 				Debug.Log ("--");
 				cashfunc (betno + 1, cashplayed, -1);
 			}
-		// resu adds up across calls in checkjacksorbetter, so it must be cleared before the next
+		// handscore adds up across calls in checkjacksorbetter, so it must be cleared before the next
 		// hand.
-		resu = 0;
+		handscore = 0;
 
 		awardbonus ();
 	}
 
 	/// <summary>
-	/// Each rank count adds to resu. A high pair (rank 1 or 11 to 13) adds 1, any other pair adds
+	/// Each rank count adds to handscore. A high pair (rank 1 or 11 to 13) adds 1, any other pair adds
 	/// 3, three of a kind adds 10 and four of a kind adds 20. So 1 is jacks or better, 2, 4 and 6
 	/// are two pair, 10 is trips, 11 and 13 are a full house, and 20 is quads. A total of exactly
 	/// 3, a single low pair, pays nothing.
@@ -677,20 +677,20 @@ public class main : MonoBehaviour {
 		foreach (KeyValuePair<int, int> entry in dict) {
 			if (entry.Value == 2) {
 				if (entry.Key > 10 || entry.Key == 1) {
-					resu++;
+					handscore++;
 				} else {
-					resu = resu + 3;
+					handscore = handscore + 3;
 				}
 			}
 			if (entry.Value == 3) {
-				resu = resu + 10;
+				handscore = handscore + 10;
 			}
 			if (entry.Value == 4) {
-				resu = resu + 20;
+				handscore = handscore + 20;
 			}
 		}
 
-		if(resu > 0 && resu != 3){
+		if(handscore > 0 && handscore != 3){
 			return true;
 		}else{
 			return false;
@@ -723,12 +723,12 @@ public class main : MonoBehaviour {
 	bool checkstraight(){
 		int count = 0;
 		int holdvalue = 0;
-		bool editedstraight = false;
+		bool lowace = false;
 		bool foundhigh = false;
 		for (int i = 0; i < 5; i++) {
 			if (i != 0) {
 				holdvalue++;
-				if (editedstraight) {
+				if (lowace) {
 					if (i == 1) {
 						if (cardnumber [i] == holdvalue)
 							count++;
@@ -748,23 +748,23 @@ public class main : MonoBehaviour {
 			} else {
 				holdvalue = cardnumber [i];
 				if (holdvalue == 1) {
-					editedstraight = true;
+					lowace = true;
 				}
 				count++;
 			}
 		}
 		if (count == 5) {
-			if (checkflash ()) {
+			if (checkflush ()) {
 				// Only the ace-high straight flush (1,10,11,12,13, found by foundhigh) is scored 50.
 				if (foundhigh) {
-					resu = 50; //royal flush
+					handscore = 50; //royal flush
 					return true;
 				} else {
-					resu = 40; //straight flush
+					handscore = 40; //straight flush
 					return true;
 				}
 			} else {
-				resu = 30; //straight
+				handscore = 30; //straight
 				return true;
 			}
 		} else {
@@ -776,38 +776,38 @@ public class main : MonoBehaviour {
 	/// Every card must share the suit block of card 0, where the blocks are 0-12, 13-25, 26-38 and
 	/// 39-51.
 	/// </summary>
-	bool checkflash(){
+	bool checkflush(){
 		int count = 0;
-		int temp = 0;
+		int suit = 0;
 		for (int i = 0; i < 5; i++) {
 			if (i == 0) {
 				if (finalcards [i] < 13) {
-					temp = 1;
+					suit = 1;
 					count++;
 				} else if (finalcards [i] < 26) {
-					temp = 2;
+					suit = 2;
 					count++;
 				} else if (finalcards [i] < 39) {
-					temp = 3;
+					suit = 3;
 					count++;
 				} else {
-					temp = 4;
+					suit = 4;
 					count++;
 				}
 			} else {
-				if (temp == 1) {
+				if (suit == 1) {
 					if (finalcards [i] < 13) {
 						count++;
 					}
-				} else if (temp == 2) {
+				} else if (suit == 2) {
 					if (finalcards [i] > 12 && finalcards [i] < 26) {
 						count++;
 					}
-				} else if (temp == 3) {
+				} else if (suit == 3) {
 					if (finalcards [i] > 25 && finalcards [i] < 39) {
 						count++;
 					}
-				} else if (temp == 4) {
+				} else if (suit == 4) {
 					if (finalcards [i] > 38 && finalcards [i] < 52) {
 						count++;
 					}
@@ -1004,11 +1004,11 @@ public class main : MonoBehaviour {
 	/// times coins, and the doubled amount uses twice the payout. A royal flush at 5 coins is
 	/// stored as 800 a coin, the 4000 that cashfunc pays it.
 	/// </summary>
-	private void doublecredits(int btn, float csp, int wwonn){
-		sentbetno = btn;
-		sentcashplayed = csp;
-		sentwon = wwonn;
-		if (wwonn == 250 && btn == 5)
+	private void doublecredits(int coins, float mcashplayed, int wonC){
+		sentbetno = coins;
+		sentcashplayed = mcashplayed;
+		sentwon = wonC;
+		if (wonC == 250 && coins == 5)
 			sentwon = 800;
 		dbornothingyesno.gameObject.SetActive (true);
 		dbwinstx.text = "You won " + sentwon * sentbetno;
@@ -1163,19 +1163,19 @@ public class main : MonoBehaviour {
 			this.interstitial.Show ();
 			this.interstitial.LoadAd (request);
 		}
-		int msOOff = PlayerPrefs.GetInt ("playermusicstate");
+		int musicstate = PlayerPrefs.GetInt ("playermusicstate");
 		if (ischanging) {
-			if (msOOff == 0) {
+			if (musicstate == 0) {
 				msconoff = true;
 				PlayerPrefs.SetInt ("playermusicstate", 1);
 				musicbttext.text = "MUTE";
-			} else if(msOOff == 1) {
+			} else if(musicstate == 1) {
 				msconoff = false;
 				PlayerPrefs.SetInt ("playermusicstate", 0);
 				musicbttext.text = "MUSIC";
 			}
 		}else {
-			if (msOOff == 0) {
+			if (musicstate == 0) {
 				msconoff = false;
 				musicbttext.text = "MUSIC";
 			} else{
