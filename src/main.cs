@@ -49,7 +49,6 @@ public class main : MonoBehaviour {
 	
 	int betno = 4;
 	bool activebet;
-	string [] myArray = new string[52];
 	int [] totalcards = new int[52];
 	public int [] finalcards = new int[5];
 	private bool dealt;
@@ -129,8 +128,7 @@ public class main : MonoBehaviour {
 			PlayerPrefs.SetFloat("cashplayed",1);
 		}
 		cash.text = "$" + cashplayed;
-		int entrybetno = PlayerPrefs.GetInt ("playerbetno");
-		betno = entrybetno;
+		betno = PlayerPrefs.GetInt ("playerbetno");
 		changescorebackground (betno);
 		coinsPlayed.text = "" + (betno + 1);
 
@@ -150,7 +148,7 @@ public class main : MonoBehaviour {
 	/// </summary>
 	void FillArray ()
 	{
-		for (int x=0; x<myArray.Length; x++)
+		for (int x=0; x<totalcards.Length; x++)
 		{
 			totalcards[x]=x;
 		}
@@ -699,16 +697,12 @@ public class main : MonoBehaviour {
 
 	/// <summary>
 	/// Fills cardnumber with ranks 1 to 13 (rank index plus one) in ascending order, which
-	/// checkstraight relies on. topcardsnum is counted but not used.
+	/// checkstraight relies on.
 	/// </summary>
 	void sortcards(){
 		//sorts cards and assigns the corresponging value nubmer
-		int topcardsnum = 0;
 		for (int i = 0; i < 5; i++) {	
 			int cvalue = cardvalue (finalcards [i]);
-			if (cvalue > 9) {
-				topcardsnum++;
-			}
 			cardnumber[i] = cvalue + 1;
 		}
 
@@ -838,9 +832,8 @@ public class main : MonoBehaviour {
 		}
 		// The balance is kept only in PlayerPrefs and is read fresh each time, so every caller
 		// sees the latest stored value.
-		float cresult = written * mcashplayed;
 		float currentbalance = PlayerPrefs.GetFloat ("playerbal");
-		currentbalance = currentbalance + cresult;
+		currentbalance = currentbalance + written * mcashplayed;
 		balance.text = "" + currentbalance;
 		PlayerPrefs.SetFloat ("playerbal", currentbalance);
 	}
@@ -1189,8 +1182,7 @@ public class main : MonoBehaviour {
 		int hp = PlayerPrefs.GetInt ("playerhandsplayed");
 		float mw = PlayerPrefs.GetFloat ("playermoneywon");
 		float mp = PlayerPrefs.GetFloat ("playermoneyplayed");
-		int percentagewon=0;
-		percentagewon = (int)(System.Math.Round((mw / mp) * hp, 0));
+		int percentagewon = (int)(System.Math.Round((mw / mp) * hp, 0));
 		if (percentagewon < 0) {
 			percentagewon = 0;
 		}
